@@ -1,0 +1,56 @@
+using System;
+using System.Windows;
+using Autodesk.UI.Windows;
+using System.Windows.Markup;
+using System.Windows.Controls;
+using AdminManagerDB.ViewModels;
+using System.Windows.Controls.Primitives;
+using AdminManagerDB.Utilities;
+using AdminManagerDB.Models;
+using AddInManagerDB.Utilities;
+using AddInManagerDB.ViewModels;
+using Autodesk.Weave.Wpf;
+
+namespace AdminManagerDB
+{
+    public partial class AdminManagerDialog : ChildWindow
+    {
+        public Func<string, string, bool> OnLaunchHelpLink { get; set; }
+        public static Action<Exception> HandleException { get; set; }
+        public AdminManagerDialog()
+        {
+            InitializeComponent();
+
+            //Setup Theme
+            var uiTheme = RevitIniUtilities.GetAppTheme();
+            // Apply Revit Theme.
+            Utils.ApplyTheme(this, uiTheme);
+
+            DataContext = new AddInsAdminManagerViewModel();
+
+            Title = AdminManagerDB.Properties.Resources.AdminManagerTitle + " " + RevitHelper.GetRevitVersion();
+
+            // Show or hide the window icon
+            RemoveWindowIcon = false;
+        }
+
+        protected override bool OnContextHelp()
+        {
+            try
+            {
+                var result = OnLaunchHelpLink?.Invoke(Constants.HelpLinkID, AdminManagerDB.Properties.Resources.URLLanguageCode) ?? false;
+                return result;
+            }
+            catch (Exception ex)
+            {
+                HandleException?.Invoke(
+                 new Exception(
+                     $"Error on loading (Admin) Add-Ins Manager help page.",ex)
+                );
+
+                return false;
+            }
+        }
+
+    }
+}
