@@ -52,5 +52,28 @@ namespace AdminManagerDB
             }
         }
 
+        private void OnHelpClick(object sender, RoutedEventArgs e)
+        {
+            OnContextHelp();
+        }
+
+        private void OnExportClick(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is not AddInsAdminManagerViewModel viewModel) return;
+            try
+            {
+                var dialog = new Microsoft.Win32.SaveFileDialog { Filter = Constants.JsonFileDialogFilter, FileName = Constants.AdminSettingsFileName };
+                if (dialog.ShowDialog(this) == true) viewModel.Export(dialog.FileName);
+            }
+            catch (Exception ex)
+            {
+                HandleException?.Invoke(new Exception("Failed to export the admin settings.", ex));
+            }
+        }
+
+        private void OnCloseClick(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
     }
 }

@@ -176,6 +176,20 @@ namespace AdminManagerDB.Controls
             }
         }
 
+        private void OnLoadFromFileClick(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is not AddInsAdminManagerViewModel viewModel) return;
+            try
+            {
+                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = Constants.JsonFileDialogFilter };
+                if (dialog.ShowDialog() == true) viewModel.Load(dialog.FileName);
+            }
+            catch (Exception e1)
+            {
+                AdminManagerDialog.HandleException?.Invoke(new Exception("Failed to load the admin settings.", e1));
+            }
+        }
+
         private void ComboBox_SelectionChanged(object sender, EventArgs e)
         {
             if (sender is not ComboBox comboBox) return;
