@@ -90,9 +90,9 @@ namespace AdminManagerDB.Controls
             return sortedItems;
         }
 
-        private static object GetValue(object obj, string m_sortMemberPath)
+        private static object GetValue(object obj, string sortMemberPath)
         {
-            return obj?.GetType()?.GetProperty(m_sortMemberPath)?.GetValue(obj, null);
+            return obj?.GetType()?.GetProperty(sortMemberPath)?.GetValue(obj, null);
         }
         private void FilterDataGrid(object sender, FilterEventArgs e)
         {
