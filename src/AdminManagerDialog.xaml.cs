@@ -38,8 +38,7 @@ namespace AdminManagerDB
         {
             try
             {
-                var result = OnLaunchHelpLink?.Invoke(Constants.HelpLinkID, AdminManagerDB.Properties.Resources.URLLanguageCode) ?? false;
-                return result;
+                return OnLaunchHelpLink?.Invoke(Constants.HelpLinkID, AdminManagerDB.Properties.Resources.URLLanguageCode) ?? false;
             }
             catch (Exception ex)
             {
